@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace VALRABEX.Plugins.RewardSpin
+{
+    [System.Serializable]
+    public class RewardItem
+    {
+        public int count;
+        public int chance;
+    }
+}
