@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Numerics;
 using UnityEngine.SceneManagement;
+using Vector3 = UnityEngine.Vector3;
 
 
 
@@ -207,30 +208,30 @@ public class GameManager : MonoBehaviour
 
         if (PlayerData.instance.houseSet[id].own)
         {
-            if (PlayerData.instance.gold >= new BigInteger(PlayerData.instance.houseSet[id].priseUp))
+            if (PlayerData.instance.gold >= BigInteger.Parse(PlayerData.instance.houseSet[id].priseUp))
             {
-                 PlayerData.instance.gold = PlayerData.instance.gold-new BigInteger(PlayerData.instance.houseSet[id].priseUp);
+                 PlayerData.instance.gold = PlayerData.instance.gold-BigInteger.Parse(PlayerData.instance.houseSet[id].priseUp);
                 // Every tenth level sets a milestone: the level that reaches a multiple of ten
                 // costs 10x scaled by the sale bonus (see below), and the level after it divides
                 // the price by 5; other levels double it.
                 if (PlayerData.instance.houseSet[id].upgradeLVL % 10 == 0 && PlayerData.instance.houseSet[id].upgradeLVL != 0)
                 {
-                    PlayerData.instance.houseSet[id].priseUp = (new BigInteger(PlayerData.instance.houseSet[id].priseUp) / 5).ToString();
+                    PlayerData.instance.houseSet[id].priseUp = (BigInteger.Parse(PlayerData.instance.houseSet[id].priseUp) / 5).ToString();
                 }
                 else if ((PlayerData.instance.houseSet[id].upgradeLVL + 1) % 10 == 0 )
                 {
                     // Left to right: price*10/saleBonus*100. With sale bonus 100 a price of 512
                     // becomes 512*10/100*100 = 5120; integer division runs before the final *100,
                     // so small prices lose their last digits.
-                    PlayerData.instance.houseSet[id].priseUp = (new BigInteger(PlayerData.instance.houseSet[id].priseUp) *10/ managerSaleBonyses[curretDistrict]*100).ToString();
+                    PlayerData.instance.houseSet[id].priseUp = (BigInteger.Parse(PlayerData.instance.houseSet[id].priseUp) *10/ managerSaleBonyses[curretDistrict]*100).ToString();
                 }
                 else
                 {
-                    PlayerData.instance.houseSet[id].priseUp = (new BigInteger(PlayerData.instance.houseSet[id].priseUp) *2).ToString();
+                    PlayerData.instance.houseSet[id].priseUp = (BigInteger.Parse(PlayerData.instance.houseSet[id].priseUp) *2).ToString();
                 }
                 // Each upgrade raises rent by 30% with integer truncation, e.g. 10 -> 13 -> 16; a
                 // rent below 4 never grows.
-                PlayerData.instance.houseSet[id].rent =  (new BigInteger(PlayerData.instance.houseSet[id].rent)*13 / 10).ToString();
+                PlayerData.instance.houseSet[id].rent =  (BigInteger.Parse(PlayerData.instance.houseSet[id].rent)*13 / 10).ToString();
                 PlayerData.instance.houseSet[id].upgradeLVL++;
                 PlayerData.instance.SaveData();
                 UpdatePlayerGoldText();
@@ -243,9 +244,9 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            if (PlayerData.instance.gold >= new BigInteger(PlayerData.instance.houseSet[id].prise))
+            if (PlayerData.instance.gold >= BigInteger.Parse(PlayerData.instance.houseSet[id].prise))
             {
-                PlayerData.instance.gold = PlayerData.instance.gold - (new BigInteger(PlayerData.instance.houseSet[id].prise));
+                PlayerData.instance.gold = PlayerData.instance.gold - (BigInteger.Parse(PlayerData.instance.houseSet[id].prise));
 
                 PlayerData.instance.houseSet[id].own = true;
                 PlayerData.instance.SaveData();
@@ -283,9 +284,8 @@ public class GameManager : MonoBehaviour
         {
             if (PlayerData.instance.houseSet[x + startId].own)
             {
-                // Strict comparison, so the button stays disabled when gold exactly equals the
-                // price, although UpgradeButton accepts equal gold.
-                if (new BigInteger(PlayerData.instance.houseSet[x + startId].priseUp) <PlayerData.instance.gold)
+                // Enabled when the gold covers the price, as UpgradeButton accepts it.
+                if (BigInteger.Parse(PlayerData.instance.houseSet[x + startId].priseUp) <=PlayerData.instance.gold)
                 {
                     upgradesButton[x].interactable = true;
                 }
@@ -294,11 +294,11 @@ public class GameManager : MonoBehaviour
                     upgradesButton[x].interactable = false;
                 }
 
-                homesButtonPriseText[x].text = AbbreviationGold(new BigInteger(PlayerData.instance.houseSet[x + startId].priseUp),4);
+                homesButtonPriseText[x].text = AbbreviationGold(BigInteger.Parse(PlayerData.instance.houseSet[x + startId].priseUp),4);
             }
             else
             {
-                if (new BigInteger(PlayerData.instance.houseSet[x + startId].prise) < PlayerData.instance.gold)
+                if (BigInteger.Parse(PlayerData.instance.houseSet[x + startId].prise) <= PlayerData.instance.gold)
                 {
                     upgradesButton[x].interactable = true;
                 }
@@ -306,7 +306,7 @@ public class GameManager : MonoBehaviour
                 {
                     upgradesButton[x].interactable = false;
                 }
-                homesButtonPriseText[x].text = AbbreviationGold(new BigInteger(PlayerData.instance.houseSet[x + startId].prise), 4);
+                homesButtonPriseText[x].text = AbbreviationGold(BigInteger.Parse(PlayerData.instance.houseSet[x + startId].prise), 4);
             }
         }
 
@@ -325,10 +325,10 @@ public class GameManager : MonoBehaviour
                 
                 // Displayed rent applies the district manager percent and the active bonus,
                 // matching what Rent adds per tick.
-                if (new BigInteger(PlayerData.instance.houseSet[x + startId].rent) * managerRentBonyses[curretDistrict]/100* rentBonus >= 1000)
+                if (BigInteger.Parse(PlayerData.instance.houseSet[x + startId].rent) * managerRentBonyses[curretDistrict]/100* rentBonus >= 1000)
                 {
                    
-                    BigInteger artemp = new BigInteger(PlayerData.instance.houseSet[x + startId].rent) * managerRentBonyses[curretDistrict]/100* rentBonus;
+                    BigInteger artemp = BigInteger.Parse(PlayerData.instance.houseSet[x + startId].rent) * managerRentBonyses[curretDistrict]/100* rentBonus;
                     int prefiksNumber = -1;
                     // Divides by 1000 per suffix step; prefiksNumber starts at -1 so 1,500 gives
                     // "1 K".
@@ -351,7 +351,7 @@ public class GameManager : MonoBehaviour
                 else
                 {
 
-                    homesButtonRentText[x].text = ((new BigInteger(PlayerData.instance.houseSet[x + startId].rent)* managerRentBonyses[curretDistrict] / 100 * rentBonus)).ToString()+ "/SEC";
+                    homesButtonRentText[x].text = ((BigInteger.Parse(PlayerData.instance.houseSet[x + startId].rent)* managerRentBonyses[curretDistrict] / 100 * rentBonus)).ToString()+ "/SEC";
                 }
             }
             else
@@ -472,7 +472,7 @@ public class GameManager : MonoBehaviour
             {
                 // Raw rent is summed first; the manager percent and bonus are applied once to the
                 // total below.
-                rent = rent + new BigInteger(PlayerData.instance.houseSet[x].rent);
+                rent = rent + BigInteger.Parse(PlayerData.instance.houseSet[x].rent);
 
                 if (district==curretDistrict)
                 {
@@ -483,22 +483,22 @@ public class GameManager : MonoBehaviour
                         // 0..99, about 9%, add the house rent a second time.
                         if (ran > 90)
                         {
-                            rent = rent + new BigInteger(PlayerData.instance.houseSet[x].rent);
-                            textManager.ShowRentText(homesGO[x].gameObject.transform.position, AbbreviationGold(new BigInteger(PlayerData.instance.houseSet[x].rent)*2* managerRentBonyses[district]/100* rentBonus,4), true);
+                            rent = rent + BigInteger.Parse(PlayerData.instance.houseSet[x].rent);
+                            textManager.ShowRentText(homesGO[x].gameObject.transform.position, AbbreviationGold(BigInteger.Parse(PlayerData.instance.houseSet[x].rent)*2* managerRentBonyses[district]/100* rentBonus,4), true);
                             textManager.ShowRentGoldSprite(homesGO[x].gameObject.transform.position, x - startId);
                             homesGO[x].ScaleForm(true);
                         }
                         else
                         {
                             homesGO[x].ScaleForm(false);
-                            textManager.ShowRentText(homesGO[x].gameObject.transform.position, AbbreviationGold(new BigInteger(PlayerData.instance.houseSet[x].rent) * managerRentBonyses[district] / 100 * rentBonus, 4));
+                            textManager.ShowRentText(homesGO[x].gameObject.transform.position, AbbreviationGold(BigInteger.Parse(PlayerData.instance.houseSet[x].rent) * managerRentBonyses[district] / 100 * rentBonus, 4));
                             textManager.ShowRentGoldSprite(homesGO[x].gameObject.transform.position, x - startId);
                         }
                         
                     }
                     else
                     {
-                        textManager.ShowRentText(homesGO[x].gameObject.transform.position, AbbreviationGold(new BigInteger(PlayerData.instance.houseSet[x].rent) * managerRentBonyses[district] / 100 * rentBonus,4));
+                        textManager.ShowRentText(homesGO[x].gameObject.transform.position, AbbreviationGold(BigInteger.Parse(PlayerData.instance.houseSet[x].rent) * managerRentBonyses[district] / 100 * rentBonus,4));
                     }
                    
                 }
@@ -654,17 +654,18 @@ public class GameManager : MonoBehaviour
         managerSaleBonyses = new BigInteger[] { 100, 100, 100 };
         for(int x=0; x < PlayerData.instance.managersData.Length; x++)
         {
-            // Managers with a negative district are unassigned and give no bonus; speschPlus adds
-            // to the district's 100 base.
+            // Managers with a negative district are unassigned and give no bonus; the percent in
+            // speschPlus (its part below 100, as ManagerCanvas shows it) adds to the district's 100
+            // base.
             if(PlayerData.instance.managersData[x].curretDistrict >= 0)
             {
                 if ((int)PlayerData.instance.managersData[x].spech == 0)
                 {
-                    managerRentBonyses[PlayerData.instance.managersData[x].curretDistrict] = managerRentBonyses[PlayerData.instance.managersData[x].curretDistrict] + PlayerData.instance.managersData[x].speschPlus;
+                    managerRentBonyses[PlayerData.instance.managersData[x].curretDistrict] = managerRentBonyses[PlayerData.instance.managersData[x].curretDistrict] + PlayerData.instance.managersData[x].speschPlus % 100;
                 }
                 else
                 {
-                    managerSaleBonyses[PlayerData.instance.managersData[x].curretDistrict] = managerSaleBonyses[PlayerData.instance.managersData[x].curretDistrict] + PlayerData.instance.managersData[x].speschPlus;
+                    managerSaleBonyses[PlayerData.instance.managersData[x].curretDistrict] = managerSaleBonyses[PlayerData.instance.managersData[x].curretDistrict] + PlayerData.instance.managersData[x].speschPlus % 100;
                 }
                
             }
@@ -863,7 +864,6 @@ public class GameManager : MonoBehaviour
 
     private void GiveRevard(int timeout)
     {
-        revardCanvas.SetActive(true);
         BigInteger goldReverd = 0;
 
         if (timeout > 0)
@@ -878,6 +878,7 @@ public class GameManager : MonoBehaviour
         }
         reverdText.text = AbbreviationGold(goldReverd, 4);
         revardOut = goldReverd;
+        revardCanvas.SetActive(goldReverd > 0);
     }
 
     private BigInteger RentInt(int district)
@@ -889,7 +890,7 @@ public class GameManager : MonoBehaviour
         {
             if (PlayerData.instance.houseSet[x].own)
             {
-                rent = rent + new BigInteger(PlayerData.instance.houseSet[x].rent)* managerRentBonyses[district] / 100* rentBonus;
+                rent = rent + BigInteger.Parse(PlayerData.instance.houseSet[x].rent)* managerRentBonyses[district] / 100* rentBonus;
             }
         }
 
@@ -900,7 +901,6 @@ public class GameManager : MonoBehaviour
 
     public void CloseRevardCanvas()
     {
-        // revardOut is not cleared here.
         PlayerData.instance.gold = PlayerData.instance.gold+revardOut;
         PlayerData.instance.SaveData();
         UpdatePlayerGoldText();

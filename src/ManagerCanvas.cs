@@ -67,9 +67,9 @@ public class ManagerCanvas : MonoBehaviour
         // is rebuilt.
         if (curretPlace == -1)
         {
-            if ((new System.Numerics.BigInteger(PlayerData.instance.managersData[id].prise) <= PlayerData.instance.gold)&&!PlayerData.instance.managersData[id].own)
+            if ((System.Numerics.BigInteger.Parse(PlayerData.instance.managersData[id].prise) <= PlayerData.instance.gold)&&!PlayerData.instance.managersData[id].own)
             {
-                PlayerData.instance.gold = PlayerData.instance.gold - new System.Numerics.BigInteger(PlayerData.instance.managersData[id].prise);
+                PlayerData.instance.gold = PlayerData.instance.gold - System.Numerics.BigInteger.Parse(PlayerData.instance.managersData[id].prise);
                 PlayerData.instance.managersData[id].own = true;
                 
                 SetUPManagers(-1);
@@ -90,9 +90,9 @@ public class ManagerCanvas : MonoBehaviour
             }
             else
             {
-                if ((new System.Numerics.BigInteger(PlayerData.instance.managersData[id].prise) <= PlayerData.instance.gold))
+                if ((System.Numerics.BigInteger.Parse(PlayerData.instance.managersData[id].prise) <= PlayerData.instance.gold))
                 {
-                    PlayerData.instance.gold = PlayerData.instance.gold - new System.Numerics.BigInteger(PlayerData.instance.managersData[id].prise);
+                    PlayerData.instance.gold = PlayerData.instance.gold - System.Numerics.BigInteger.Parse(PlayerData.instance.managersData[id].prise);
                     PlayerData.instance.managersData[id].own = true;
                     PlayerData.instance.managersData[id].curretDistrict = gameManager.curretDistrict;
                     PlayerData.instance.managersData[id].curretPlace = curretPlace;
@@ -133,7 +133,7 @@ public class ManagerCanvas : MonoBehaviour
                 curretNumbers++;
                 if (!PlayerData.instance.managersData[x].own)
                 {
-                    if (new System.Numerics.BigInteger(PlayerData.instance.managersData[x].prise) >PlayerData.instance.gold)
+                    if (System.Numerics.BigInteger.Parse(PlayerData.instance.managersData[x].prise) >PlayerData.instance.gold)
                     {
                         priseImage[x].color = new Color(0.5f, 0.5f, 0.5f);
                     }
@@ -141,7 +141,7 @@ public class ManagerCanvas : MonoBehaviour
                     {
                         priseImage[x].color = new Color(1, 1, 1);
                     }
-                System.Numerics.BigInteger temp = new System.Numerics.BigInteger(PlayerData.instance.managersData[x].prise);
+                System.Numerics.BigInteger temp = System.Numerics.BigInteger.Parse(PlayerData.instance.managersData[x].prise);
                     // Manager prices keep up to six digits before switching to suffixes, e.g.
                     // 2,500,000 shows as "2500 K".
                     if (temp >= 1000000)

@@ -3,6 +3,7 @@ using UnityEngine;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
+using System.Numerics;
 
 /// <summary>
 /// Lasting singleton for gold, houses and managers, saved to a binary file in persistentDataPath.
@@ -69,6 +70,7 @@ public class PlayerData : MonoBehaviour
     {
         Debug.Log("loadDefault");
         gold = 500;
+        time = System.DateTime.UtcNow.ToLocalTime().ToString();
         if (Debug.isDebugBuild)
         {
             // Debug builds start with 50500 gold so testing does not need grinding.
@@ -168,7 +170,7 @@ public class PlayerData : MonoBehaviour
                 // Deserialize.
                 bin.Binder = new GameDataBinder();
                 GameData data = (GameData)bin.Deserialize(stream);
-                gold = new BigInteger(data.gold);
+                gold = BigInteger.Parse(data.gold);
                 time = data.time;
                 // Arrays from the file replace the defaults as they are, so a save with fewer
                 // entries gives shorter arrays.

@@ -68,9 +68,8 @@ public class PredatorsManager : MonoBehaviour
 
     void Spavnpredators()
     {
-        // The upper bound is exclusive, so this yields 1 or 2 and the third slot (i == 2) is never
-        // reached.
-        int randomAmount = Random.Range(1, 3);
+        // The upper bound is exclusive, so this yields 1 to 3 raids.
+        int randomAmount = Random.Range(1, 4);
          // Leaves room for randomSwich + 2, so predators needs at least four entries for a
          // non-empty range.
          randomSwich = Random.Range(0, predators.Length-3);

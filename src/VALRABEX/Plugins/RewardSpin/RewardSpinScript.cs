@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Numerics;
 using UnityEngine;
 using UnityEngine.UI;
 using VALRABEX.Utils;

@@ -143,7 +143,11 @@ namespace VALRABEX.Plugins.RewardSpin
 
         public void ActivateSpin()
         {
-            SpinWheel.instance.StartSpin();
+            // The same ad event also pays the income bonus; the wheel spins only while it is open.
+            if (panel.activeSelf)
+            {
+                SpinWheel.instance.StartSpin();
+            }
         }
 
         // завершение вращения колеса и переход ко второой части интерфейса

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Street traffic; GameManager holds a reference and nothing calls it yet.
+/// </summary>
+public class CarManager : MonoBehaviour
+{
+}
