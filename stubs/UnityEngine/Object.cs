@@ -37,6 +37,7 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
+        // The scripts destroy whole GameObjects only.
         public static void Destroy(Object obj)
         {
             if (obj is GameObject go)
