@@ -27,7 +27,7 @@ namespace UnityEngine
             List<MonoBehaviour> behaviours = Behaviours();
             foreach (MonoBehaviour b in behaviours)
             {
-                if (!b.started && b.awoken && b.gameObject.activeInHierarchy)
+                if (!b.started && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
                     Send(b, "Start");
