@@ -52,7 +52,12 @@ public class Program
                 Frame(new Touch { phase = TouchPhase.Ended, position = new Vector2(300, endY) });
                 break;
             case "wait":
-                double seconds = double.Parse(argument, CultureInfo.InvariantCulture);
+                double seconds;
+                if (!double.TryParse(argument, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out seconds))
+                {
+                    Console.WriteLine("not a number of seconds: " + argument);
+                    break;
+                }
                 for (int i = 0; i < Math.Ceiling(seconds / FrameTime - 1e-6); i++)
                 {
                     Frame();

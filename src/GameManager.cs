@@ -643,8 +643,8 @@ public class GameManager : MonoBehaviour
 
         SetUpProgressScrollHomes();
 
-        // Offline time is measured in local time against the saved string; a missing or unparsable
-        // saved time throws here.
+        // Offline time is measured in local time against the saved string; an unparsable saved time
+        // throws here.
         GiveRevard((int)(System.DateTime.UtcNow.ToLocalTime() - System.DateTime.Parse(PlayerData.instance.time)).TotalSeconds);
     }
 

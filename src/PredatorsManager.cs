@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Spawns up to two predator raids at a time in the current district, one per owned house that has
+/// Spawns up to three predator raids at a time in the current district, one per owned house that has
 /// a raid slot; each raid shows a button the player taps to stop it.
 /// </summary>
 public class PredatorsManager : MonoBehaviour
