@@ -339,10 +339,10 @@ public class GameManager : MonoBehaviour
                     }
                    
                     string rentToText = artemp + " ";
-                    if (prefiksNumber > prefikses.Length - 1)
+                    while (prefiksNumber > prefikses.Length - 1)
                     {
                         rentToText += prefikses[prefikses.Length - 1];
-                        prefiksNumber = prefiksNumber - prefikses.Length - 1;
+                        prefiksNumber = prefiksNumber - prefikses.Length;
                     }
                     rentToText += prefikses[prefiksNumber];
                    
@@ -943,10 +943,10 @@ public class GameManager : MonoBehaviour
 
             output = temp.ToString();
 
-            if (prefiksNumber > prefikses.Length - 1)
+            while (prefiksNumber > prefikses.Length - 1)
             {
                 output += prefikses[prefikses.Length - 1];
-                prefiksNumber = prefiksNumber - prefikses.Length - 1;
+                prefiksNumber = prefiksNumber - prefikses.Length;
             }
             output += prefikses[prefiksNumber];
             

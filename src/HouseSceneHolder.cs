@@ -85,21 +85,22 @@ public class HouseSceneHolder : MonoBehaviour
         else
         {
             scaleNow = true;
+            int pulseLvl = curretLvl;
             for (int i = 0; i < 6; i++)
             {
                 scaleNow = true;
                 yield return new WaitForSeconds(speed);
-                // Uses curretLvl from SetUpLvL; a value of -1 for an unowned house would throw
-                // here.
-                for (int g = 0; g < houselvl[curretLvl].Length; g++)
+                // Uses the level from SetUpLvL at the pulse's start, so an upgrade meanwhile leaves the
+                // old models back at their scale; a value of -1 for an unowned house would throw here.
+                for (int g = 0; g < houselvl[pulseLvl].Length; g++)
                 {
                     if (i < 3)
                     {
-                        houselvl[curretLvl][g].transform.localScale += new Vector3(scaleFactor, scaleFactor, scaleFactor);
+                        houselvl[pulseLvl][g].transform.localScale += new Vector3(scaleFactor, scaleFactor, scaleFactor);
                     }
                     else
                     {
-                        houselvl[curretLvl][g].transform.localScale -= new Vector3(scaleFactor, scaleFactor, scaleFactor);
+                        houselvl[pulseLvl][g].transform.localScale -= new Vector3(scaleFactor, scaleFactor, scaleFactor);
                     }
                 }
             }

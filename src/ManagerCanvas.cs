@@ -187,7 +187,7 @@ public class ManagerCanvas : MonoBehaviour
             }
         }
         // Pages of three; e.g. 7 listed managers give pages 0..2.
-        maxLixt = curretNumbers / 3;
+        maxLixt = (curretNumbers - 1) / 3;
         ButtonControll();
     }
     private Vector3 startTouchPosition;

@@ -18,6 +18,9 @@ public class RuleTests : GameTest
         Assert.Equal("1234K", gm.AbbreviationGold(1234567, 4));
         Assert.Equal("12M", gm.AbbreviationGold(12345678, 4));
         Assert.Equal("10D", gm.AbbreviationGold(BigInteger.Pow(10, 40), 4));
+        // Past the last suffix the last one repeats and the count starts again.
+        Assert.Equal("10DK", gm.AbbreviationGold(BigInteger.Pow(10, 43), 4));
+        Assert.Equal("10DDK", gm.AbbreviationGold(BigInteger.Pow(10, 82), 4));
     }
 
     [Fact]
@@ -62,6 +65,7 @@ public class SpinWheelSetupTests
         setup.useChances = false;
         Assert.Equal(new[] { 0, 1, 2, 3 }, Enumerable.Range(0, 500).Select(_ => setup.GetRandItem()).Distinct().OrderBy(i => i).ToArray());
         Assert.Equal(0, setup.GetReward(-1));
+        Assert.Equal(30, setup.GetReward(4));
     }
 }
 

@@ -19,12 +19,11 @@ namespace VALRABEX.Plugins.RewardSpin
 
 
         /// <summary>
-        /// The upper bound equals Length, so id == Length gets past the clamp and throws; negative
-        /// ids map to 0.
+        /// Ids past the last reward map to the last one; negative ids map to 0.
         /// </summary>
         public int GetReward(int id)
         {
-            return rewardsList[Mathf.Clamp(id, 0, rewardsList.Length)].count;
+            return rewardsList[Mathf.Clamp(id, 0, rewardsList.Length - 1)].count;
         }
 
         /// <summary>
