@@ -902,6 +902,7 @@ public class GameManager : MonoBehaviour
     public void CloseRevardCanvas()
     {
         PlayerData.instance.gold = PlayerData.instance.gold+revardOut;
+        revardOut = 0;
         PlayerData.instance.SaveData();
         UpdatePlayerGoldText();
         GMHZ_Show.Instance.ShowNow();

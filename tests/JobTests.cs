@@ -165,6 +165,9 @@ public class JobTests : GameTest
         // Back within the same second: nothing to collect, and no canvas.
         Run("pause", "resume");
         Assert.False(Shown("RewardCanvas"));
+        // A reward is paid once, however often its window is closed.
+        GameManager.instance.CloseRevardCanvas();
+        Assert.Equal(before + 700, Gold);
         NoErrors();
     }
 
