@@ -878,7 +878,7 @@ public class GameManager : MonoBehaviour
         }
         reverdText.text = AbbreviationGold(goldReverd, 4);
         revardOut = goldReverd;
-        revardCanvas.SetActive(goldReverd > 0);
+        revardCanvas.SetActive(true);
     }
 
     private BigInteger RentInt(int district)
