@@ -866,7 +866,7 @@ public class GameManager : MonoBehaviour
     {
         BigInteger goldReverd = 0;
 
-        if (timeout > 0)
+        if (timeout > 1)
         {
             // Offline income pays half the current per-second rent for each elapsed second, e.g.
             // 100 s at 40/s gives 2,000; timeout/2 drops any odd second.

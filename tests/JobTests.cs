@@ -162,8 +162,11 @@ public class JobTests : GameTest
         Run("tap Collect");
         Assert.Equal(before + 700, Gold);
 
-        // Back within the same second: nothing to collect, and no canvas.
-        Run("pause", "resume");
+        // Back within two seconds: nothing to collect, and no canvas.
+        Run("pause");
+        PlayerData.instance.time = DateTime.Now.AddSeconds(-1).ToString();
+        PlayerData.instance.SaveData();
+        Run("resume");
         Assert.False(Shown("RewardCanvas"));
         // A reward is paid once, however often its window is closed.
         GameManager.instance.CloseRevardCanvas();
