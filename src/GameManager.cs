@@ -478,10 +478,9 @@ public class GameManager : MonoBehaviour
                 {
                     if (tap)
                     {
-                        int ran = Random.Range(0, 100);
                         // Only taps in the viewed district roll a crit: values 91..99 out of
                         // 0..99, about 9%, add the house rent a second time.
-                        if (ran > 90)
+                        if (Random.Range(0, 100) > 90)
                         {
                             rent = rent + BigInteger.Parse(PlayerData.instance.houseSet[x].rent);
                             textManager.ShowRentText(homesGO[x].gameObject.transform.position, AbbreviationGold(BigInteger.Parse(PlayerData.instance.houseSet[x].rent)*2* managerRentBonyses[district]/100* rentBonus,4), true);
@@ -659,7 +658,7 @@ public class GameManager : MonoBehaviour
             // base.
             if(PlayerData.instance.managersData[x].curretDistrict >= 0)
             {
-                if ((int)PlayerData.instance.managersData[x].spech == 0)
+                if (PlayerData.instance.managersData[x].spech == PlayerData.mangersEnum.plusRents)
                 {
                     managerRentBonyses[PlayerData.instance.managersData[x].curretDistrict] = managerRentBonyses[PlayerData.instance.managersData[x].curretDistrict] + PlayerData.instance.managersData[x].speschPlus % 100;
                 }
@@ -692,7 +691,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        for (int x = 0; x < 3; x++)
+        for (int x = 0; x < emtiImage.Length; x++)
         {
 
             if (emtiImage[x])

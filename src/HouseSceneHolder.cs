@@ -36,7 +36,7 @@ public class HouseSceneHolder : MonoBehaviour
             curretLvl = -1;
         }
         this.curretLvl = curretLvl;
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < houselvl.Length; i++)
         {
             if (i == curretLvl)
             {

@@ -169,7 +169,7 @@ public class ManagerCanvas : MonoBehaviour
                 names[x].text = PlayerData.instance.managersData[x].name.ToString();
                 avatars[x].sprite = gameManager.managersSprines[PlayerData.instance.managersData[x].portret];
 
-                if ((int)PlayerData.instance.managersData[x].spech == 0)
+                if (PlayerData.instance.managersData[x].spech == PlayerData.mangersEnum.plusRents)
                 {
                     // speschPlus % 100 shows only the part below 100 as the percent.
                     spec[x].text = "+" + (PlayerData.instance.managersData[x].speschPlus % 100).ToString() + "% TO INCOME";

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Numerics;
 using UnityEngine;
 using UnityEngine.UI;
 using VALRABEX.Utils;
@@ -163,7 +162,7 @@ namespace VALRABEX.Plugins.RewardSpin
         public void AddMoney(int count)
         {
             money += count;
-            PlayerData.instance.gold += (BigInteger)count;
+            PlayerData.instance.gold += count;
             Debug.Log("Добавлено " + count + " монет");
         }
 
