@@ -328,17 +328,17 @@ public class GameManager : MonoBehaviour
                 if (BigInteger.Parse(PlayerData.instance.houseSet[x + startId].rent) * managerRentBonyses[curretDistrict]/100* rentBonus >= 1000)
                 {
                    
-                    BigInteger artemp = BigInteger.Parse(PlayerData.instance.houseSet[x + startId].rent) * managerRentBonyses[curretDistrict]/100* rentBonus;
+                    BigInteger shownRent = BigInteger.Parse(PlayerData.instance.houseSet[x + startId].rent) * managerRentBonyses[curretDistrict]/100* rentBonus;
                     int prefiksNumber = -1;
                     // Divides by 1000 per suffix step; prefiksNumber starts at -1 so 1,500 gives
                     // "1 K".
-                    while (artemp >= 1000)
+                    while (shownRent >= 1000)
                     {
-                        artemp /= 1000;
+                        shownRent /= 1000;
                         prefiksNumber++;
                     }
                    
-                    string rentToText = artemp + " ";
+                    string rentToText = shownRent + " ";
                     while (prefiksNumber > prefikses.Length - 1)
                     {
                         rentToText += prefikses[prefikses.Length - 1];
@@ -543,13 +543,13 @@ public class GameManager : MonoBehaviour
 
         HomesButtonsCanvas.SetActive(false);
 
-        int chet = 0;
+        int step = 0;
             // Ten steps of 27 units every 0.05 s move the camera 270 units along its forward axis
             // in about half a second.
-            while(chet<10)
+            while(step<10)
         {
             yield return new WaitForSeconds(0.05f);
-            chet++;
+            step++;
             if (up)
             {
 
@@ -707,9 +707,9 @@ public class GameManager : MonoBehaviour
     public bool pause = false;
     public bool bonusGive = false;
 
-    public void Pause(bool pau)
+    public void Pause(bool paused)
     {
-        pause = pau;
+        pause = paused;
     }
 
     private void SetPerSecGold()
@@ -861,15 +861,15 @@ public class GameManager : MonoBehaviour
 
 
 
-    private void GiveRevard(int timeout)
+    private void GiveRevard(int secondsAway)
     {
         BigInteger goldReverd = 0;
 
-        if (timeout > 1)
+        if (secondsAway > 1)
         {
             // Offline income pays half the current per-second rent for each elapsed second, e.g.
-            // 100 s at 40/s gives 2,000; timeout/2 drops any odd second.
-            goldReverd =(RentInt(0) * (timeout/2))+(RentInt(1) * (timeout / 2))+(RentInt(2) * (timeout / 2));
+            // 100 s at 40/s gives 2,000; secondsAway/2 drops any odd second.
+            goldReverd =(RentInt(0) * (secondsAway/2))+(RentInt(1) * (secondsAway / 2))+(RentInt(2) * (secondsAway / 2));
         }
         else
         {

@@ -29,7 +29,7 @@ public class ManagerCanvas : MonoBehaviour
     int curretNumbers;
 
     int curretlist;
-    int maxLixt;
+    int maxList;
 
     public GameObject managerCanvasGO;
     public GameObject upButton;
@@ -117,7 +117,7 @@ public class ManagerCanvas : MonoBehaviour
 
         curretlist = 0;
         Holder.localPosition = new Vector3(Holder.localPosition.x, 0, Holder.localPosition.z);
-        float zero = 300;
+        float rowY = 300;
         curretNumbers = 0;
         // Save then reload makes the list reflect the stored manager data.
         PlayerData.instance.SaveData();
@@ -128,8 +128,8 @@ public class ManagerCanvas : MonoBehaviour
             if (PlayerData.instance.managersData[x].curretDistrict == -1)
             {
                 managers[x].SetActive(true);
-                managersRT[x].localPosition = new Vector3(0, zero, 0);
-                zero = zero - 300;
+                managersRT[x].localPosition = new Vector3(0, rowY, 0);
+                rowY = rowY - 300;
                 curretNumbers++;
                 if (!PlayerData.instance.managersData[x].own)
                 {
@@ -187,7 +187,7 @@ public class ManagerCanvas : MonoBehaviour
             }
         }
         // Pages of three; e.g. 7 listed managers give pages 0..2.
-        maxLixt = (curretNumbers - 1) / 3;
+        maxList = (curretNumbers - 1) / 3;
         ButtonControll();
     }
     private Vector3 startTouchPosition;
@@ -208,7 +208,7 @@ public class ManagerCanvas : MonoBehaviour
             }
             else
             {
-                if (curretlist < maxLixt)
+                if (curretlist < maxList)
                 {
                     curretlist++;
                     moveNow = true;
@@ -228,7 +228,7 @@ public class ManagerCanvas : MonoBehaviour
         {
             upButton.SetActive(true);
         }
-        if (curretlist >= maxLixt)
+        if (curretlist >= maxList)
         {
             downButton.SetActive(false);
         }

@@ -15,7 +15,7 @@ public class PredatorsManager : MonoBehaviour
     public float TimeToAttak;
     float timer;
 
-    int randomSwich;
+    int firstPredator;
     // Use this for initialization
     void Start()
     {
@@ -47,11 +47,11 @@ public class PredatorsManager : MonoBehaviour
 
     /// <summary>
     /// The id must match the slot offset used in Spavnpredators, since the predator is found as
-    /// randomSwich + id from the last wave.
+    /// firstPredator + id from the last wave.
     /// </summary>
     public void SaveButton(int id)
     {
-        predators[randomSwich + id].Off();
+        predators[firstPredator + id].Off();
         buttons[id].SetActive(false);
 
     }
@@ -70,9 +70,9 @@ public class PredatorsManager : MonoBehaviour
     {
         // The upper bound is exclusive, so this yields 1 to 3 raids.
         int randomAmount = Random.Range(1, 4);
-         // Leaves room for randomSwich + 2, so predators needs at least four entries for a
+         // Leaves room for firstPredator + 2, so predators needs at least four entries for a
          // non-empty range.
-         randomSwich = Random.Range(0, predators.Length-3);
+         firstPredator = Random.Range(0, predators.Length-3);
         for (int i = 0; i < randomAmount; i++)
         {
             // Each district holds nine houses, so district d uses houseSet indices 9d+3, 9d+5 and
@@ -80,22 +80,22 @@ public class PredatorsManager : MonoBehaviour
             if (i == 0 && PlayerData.instance.houseSet[3 + gameManager.curretDistrict * 9].own)
             {
                 gameManager.musicManager.PlayPredatorMusic();
-                predators[randomSwich].StartAttak(spavnPoints[gameManager.curretDistrict * 3 + 0]);
+                predators[firstPredator].StartAttak(spavnPoints[gameManager.curretDistrict * 3 + 0]);
                 
                 buttons[0].SetActive(true);
-                walkNow.Add(predators[randomSwich]);
+                walkNow.Add(predators[firstPredator]);
             }
             if (i == 1 && PlayerData.instance.houseSet[5 + gameManager.curretDistrict * 9].own)
             {
-                predators[randomSwich + 1].StartAttak(spavnPoints[gameManager.curretDistrict * 3 + 1]);
+                predators[firstPredator + 1].StartAttak(spavnPoints[gameManager.curretDistrict * 3 + 1]);
                 buttons[1].SetActive(true);
-                walkNow.Add(predators[randomSwich + 1]);
+                walkNow.Add(predators[firstPredator + 1]);
             }
             if (i == 2 && PlayerData.instance.houseSet[8 + gameManager.curretDistrict * 9].own)
             {
-                predators[randomSwich + 2].StartAttak(spavnPoints[gameManager.curretDistrict * 3 + 2]);
+                predators[firstPredator + 2].StartAttak(spavnPoints[gameManager.curretDistrict * 3 + 2]);
                 buttons[2].SetActive(true);
-                walkNow.Add(predators[randomSwich + 2]);
+                walkNow.Add(predators[firstPredator + 2]);
             }
         }
     }

@@ -176,14 +176,14 @@ namespace VALRABEX.Plugins.RewardSpin
             }
             else
             {
-                var isDeffault = 0;
+                var titleIndex = 0;
                 // Index 0 and indices out of range use formatTitle[0], all other segments use
                 // formatTitle[1], so formatTitle needs two entries.
                 if (idItem > 0 && idItem < RewardSpinScript.instance.spinWheelSetup.rewardsList.Length)
                 {
-                    isDeffault = 1;
+                    titleIndex = 1;
                 }
-                textTitle.text = string.Format(formatTitle[isDeffault], count);
+                textTitle.text = string.Format(formatTitle[titleIndex], count);
                 textCount.text = count.ToString();
                 popupWin.SetActive(true);
                 popupLose.SetActive(false);
