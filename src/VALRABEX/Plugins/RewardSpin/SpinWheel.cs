@@ -28,7 +28,7 @@ namespace VALRABEX.Plugins.RewardSpin
         public List<AnimationCurve> animationCurves;
 
         [Header("Объект который вращаем")]
-        RectTransform transform;
+        RectTransform wheelTransform;
 
         #region PROPERTIES
 
@@ -73,7 +73,7 @@ namespace VALRABEX.Plugins.RewardSpin
 
         private void Start()
         {
-            transform = GetComponent<RectTransform>();
+            wheelTransform = GetComponent<RectTransform>();
             SetupWheel();
         }
 
@@ -106,7 +106,7 @@ namespace VALRABEX.Plugins.RewardSpin
             spinning = true;
 
             float timer = 0f;
-            var startAngle = transform.eulerAngles.z;
+            var startAngle = wheelTransform.eulerAngles.z;
             // The start angle is subtracted because the curve is added back onto it, so the wheel
             // stops on the absolute target angle.
             maxAngle = maxAngle - startAngle;
@@ -134,7 +134,7 @@ namespace VALRABEX.Plugins.RewardSpin
                 var angle = maxAngle * animCurve.Evaluate(timer / time);
 
                 tempEulerAngles.z = angle + startAngle;
-                transform.eulerAngles = tempEulerAngles;
+                wheelTransform.eulerAngles = tempEulerAngles;
 
                 timer += Time.deltaTime; // progress the timer by the time that passed since the last Update call
                 if (soundWheel)
@@ -145,7 +145,7 @@ namespace VALRABEX.Plugins.RewardSpin
             }
             // Snaps to the exact end angle, since the loop ends with the curve just below 1.
             tempEulerAngles.z = maxAngle + startAngle;
-            transform.eulerAngles = tempEulerAngles;
+            wheelTransform.eulerAngles = tempEulerAngles;
             spinning = false;
 
             if (soundWheel)
