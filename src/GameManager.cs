@@ -357,7 +357,7 @@ public class GameManager : MonoBehaviour
             else
             {
                 
-                homesButtonRentText[x].text = 0.ToString() + "/SEC";
+                homesButtonRentText[x].text = "0/SEC";
             }
         }
     }

@@ -166,7 +166,7 @@ public class ManagerCanvas : MonoBehaviour
                     prises[x].text = "ACTIVATE";
                 }
 
-                names[x].text = PlayerData.instance.managersData[x].name.ToString();
+                names[x].text = PlayerData.instance.managersData[x].name;
                 avatars[x].sprite = gameManager.managersSprines[PlayerData.instance.managersData[x].portret];
 
                 if (PlayerData.instance.managersData[x].spech == PlayerData.mangersEnum.plusRents)
