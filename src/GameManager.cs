@@ -915,15 +915,15 @@ public class GameManager : MonoBehaviour
         Debug.Log("application out");
     }
 
-    public string AbbreviationGold(BigInteger number, int сharactersInNumber)
+    public string AbbreviationGold(BigInteger number, int charactersInNumber)
     {
         string output="";
 
         BigInteger filter = 1;
 
-        // filter = 10^сharactersInNumber; numbers below it are shown in full, so with 4 digits
+        // filter = 10^charactersInNumber; numbers below it are shown in full, so with 4 digits
         // 9,999 stays as is.
-        for(int x=0; x< сharactersInNumber; x++)
+        for(int x=0; x< charactersInNumber; x++)
         {
             filter *= 10;
         }
