@@ -17,7 +17,8 @@ public class HouseSetings
     public string rent;
 
     /// <summary>
-    /// Level index, 0 to 4, matching the five model sets in HouseSceneHolder.
+    /// Upgrades bought, from 0 with no cap; GameManager maps it through lvlHouseForNextViw to one of
+    /// the five model sets in HouseSceneHolder.
     /// </summary>
     public int upgradeLVL;
     public HouseSetings(bool own,int district,int number ,string prise, string priseUp, string rent,int upgradeLVL)
